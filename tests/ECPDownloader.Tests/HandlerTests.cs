@@ -16,6 +16,8 @@ namespace EcpDownloader.Tests
 
             Assert.False(handler.OnBeforeBrowse(null, null, null, new FakeRequest { Url = "http://localhost:8080/series" }, true, false));
             Assert.True(handler.OnBeforeBrowse(null, null, null, new FakeRequest { Url = "http://example.org/" }, true, false));
+            Assert.True(handler.OnBeforeBrowse(null, null, null, new FakeRequest { Url = "http://localhost.example.org/" }, true, false));
+            Assert.True(handler.OnBeforeBrowse(null, null, null, new FakeRequest { Url = "http://example.org/?next=localhost" }, true, false));
         }
 
         [Fact]

@@ -13,7 +13,8 @@ namespace EcpDownloader.Handlers
     {
         public bool OnBeforeBrowse(IWebBrowser chromiumWebBrowser, IBrowser browser, IFrame frame, IRequest request, bool userGesture, bool isRedirect)
         {
-            return ConfigurationManager.AppSettings.Get("DomainAllowList").Split(';').Where(allowed => request.Url.Contains(allowed)).FirstOrDefault() == null;
+            var host = new Uri(request.Url).Host;
+            return ConfigurationManager.AppSettings.Get("DomainAllowList").Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries).Where(allowed => host == allowed || host.EndsWith("." + allowed)).FirstOrDefault() == null;
         }
 
         public IResourceRequestHandler GetResourceRequestHandler(IWebBrowser chromiumWebBrowser, IBrowser browser, IFrame frame, IRequest request, bool isNavigation, bool isDownload, string requestInitiator, ref bool disableDefaultHandling)

@@ -70,7 +70,7 @@ namespace EcpDownloader.Views
                 tempVisibility = Visibility.Visible;
             }
 
-            if (tempVisibility == ListViewDownload.Visibility)
+            if (Dispatcher.Invoke(() => tempVisibility == ListViewDownload.Visibility))
             {
                 return;
             }
@@ -173,11 +173,12 @@ namespace EcpDownloader.Views
                 return;
             }
 
+            var fileName = CurrentDownloadSerieItem.Name;
+            LeftClickCounter = 0;
             System.Threading.Tasks.Task.Run(() =>
             {
                 var sweManipulator = new SweManipulator();
-                sweManipulator.ImportSeriesFromTewzip(CurrentDownloadSerieItem.Name, true);
-                LeftClickCounter = 0;
+                sweManipulator.ImportSeriesFromTewzip(fileName, true);
             });
         }
 
@@ -204,11 +205,12 @@ namespace EcpDownloader.Views
             if (LeftClickCounter == 2)
             {
                 _timer.Stop();
+                var fileName = CurrentDownloadSerieItem.Name;
+                LeftClickCounter = 0;
                 System.Threading.Tasks.Task.Run(() =>
                 {
                     var sweManipulator = new SweManipulator();
-                    sweManipulator.ImportSeriesFromTewzip(CurrentDownloadSerieItem.Name, false);
-                    LeftClickCounter = 0;
+                    sweManipulator.ImportSeriesFromTewzip(fileName, false);
                 });
             }
             else
