@@ -93,7 +93,7 @@ namespace EcpDownloader.Controllers
         /// <returns></returns>
         public static string GetECPTewzipDownloadFolderPath()
         {
-            return Path.Combine(GetECPTemporaryFolderPath().ToString(), "Download");
+            return Path.Combine(GetECPTemporaryFolderPath(), "Download");
         }
 
         /// <summary>
@@ -102,7 +102,7 @@ namespace EcpDownloader.Controllers
         /// <returns></returns>
         public static string GetCachePath()
         {
-            return Path.Combine(new DirectoryInfo(GetTempFolder().FullName).Parent.FullName, "EcpDownloader");
+            return Path.Combine(GetTempFolder().Parent.FullName, "EcpDownloader");
         }
 
         /// <summary>
